@@ -54,8 +54,7 @@ public class CircleMake
         Vector2[] uvs = new Vector2[vertices.Length];
         for (int i = 0; i < vertices_count; i++)
         {
-            // The V coordinate uses z, which is always 0, so V is constant at 0.5.
-            uvs[i] = new Vector2(vertices[i].x / radius / 2 + 0.5f, vertices[i].z / radius / 2 + 0.5f);
+            uvs[i] = new Vector2(vertices[i].x / radius / 2 + 0.5f, vertices[i].y / radius / 2 + 0.5f);
         }
 
         //赋值 Mesh
