@@ -7,6 +7,14 @@ public class StartTests
 {
     static string Days(int n) => DateTime.Now.Date.AddDays(-n).ToString("yyyy-MM-dd");
 
+    static void TimedInterstitialAfter(float seconds, int before = 0)
+    {
+        Engine.Run(seconds - 1);
+        Assert.Equal(before, Game.Count("SDK ShowInterstitial timing"));
+        Engine.Run(2);
+        Assert.Equal(before + 1, Game.Count("SDK ShowInterstitial timing"));
+    }
+
     [Fact]
     public void FirstStartShowsHomePlaysMusicAndTimesInterstitials()
     {
@@ -14,10 +22,9 @@ public class StartTests
         Assert.StartsWith("== HomePanel", Scene.Show());
         Assert.Equal(1, Game.Count("[sound] play Armor"));
         Assert.True(PlayerPrefs.HasKey("key_FirstOpen"));
-        Engine.Run(119);
-        Assert.Equal(0, Game.Count("SDK ShowInterstitial timing"));
-        Engine.Run(2);
-        Assert.Equal(1, Game.Count("SDK ShowInterstitial timing"));
+        TimedInterstitialAfter(120);
+        TimedInterstitialAfter(118, 1);
+        UIPanelManager.instance.OpenPanel(PanelName.GamePanel, GameType.CLASSIC, LevelConfigType.Normal, 1);
         Engine.Run(120);
         Assert.Equal(2, Game.Count("SDK ShowInterstitial timing"));
     }
@@ -30,10 +37,7 @@ public class StartTests
         ConfigControl.instance.AddBall(-2);
         Game.Start(prefs: file);
         Assert.Equal(1, ConfigControl.instance.GetBallNum());
-        Engine.Run(419);
-        Assert.Equal(0, Game.Count("SDK ShowInterstitial timing"));
-        Engine.Run(2);
-        Assert.Equal(1, Game.Count("SDK ShowInterstitial timing"));
+        TimedInterstitialAfter(420);
         File.Delete(file);
     }
 
@@ -79,10 +83,7 @@ public class StartTests
             PlayerPrefs.SetString("key_login_time", Days(1));
             PlayerPrefs.SetInt("key_login_days", 3);
         });
-        Engine.Run(239);
-        Assert.Equal(0, Game.Count("SDK ShowInterstitial timing"));
-        Engine.Run(2);
-        Assert.Equal(1, Game.Count("SDK ShowInterstitial timing"));
+        TimedInterstitialAfter(240);
     }
 
     [Fact]
