@@ -9,7 +9,7 @@ public class Scheduler
     class Timer
     {
         public float time;
-        public float left;
+        public float start;
         public bool repeat;
         public Action action;
     }
@@ -22,11 +22,10 @@ public class Scheduler
         {
             if (!timers.Contains(timer))
                 continue;
-            timer.left -= Time.deltaTime;
-            if (timer.left > 0)
+            if (Time.time - timer.start < timer.time)
                 continue;
             if (timer.repeat)
-                timer.left += timer.time;
+                timer.start += timer.time;
             else
                 timers.Remove(timer);
             timer.action();
@@ -35,7 +34,7 @@ public class Scheduler
 
     public void AddTimer(float seconds, bool repeat, Action action)
     {
-        timers.Add(new Timer { time = seconds, left = seconds, repeat = repeat, action = action });
+        timers.Add(new Timer { time = seconds, start = Time.time, repeat = repeat, action = action });
     }
 
     public void RemoveTimer(Action action)

@@ -57,6 +57,7 @@ public class InlandSdkTools : MonoBehaviour
     public void HideBannerAd()
     {
         Debug.Log("SDK HideBannerAd");
+        SendToGame("ADClose", "BANNER,close");
     }
 
     public void ShowInterstitial(string eventtype)
