@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics, plain: a Rigidbody2D moves each fixed step (velocity, MovePosition); a body's
 // CircleCollider2D that newly overlaps another enabled collider (circle, or polygon points in world space) sends
-// OnTriggerEnter2D (either is a trigger) or OnCollisionEnter2D (neither is; the bodies stop) to both objects.
+// OnTriggerEnter2D (either is a trigger) or OnCollisionEnter2D (neither is; a body stops on a collider without a body) to both objects.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,9 +69,8 @@ namespace UnityEngine
                     b.SendMessage("OnTriggerEnter2D", a);
                     continue;
                 }
-                foreach (var body in new[] { a.GetComponent<Rigidbody2D>(), b.GetComponent<Rigidbody2D>() })
-                    if (body != null)
-                        body.velocity = Vector2.zero;
+                if (b.GetComponent<Rigidbody2D>() == null)
+                    a.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 a.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
                 b.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
             }
