@@ -17,11 +17,6 @@ public static partial class Scene
         }
     }
 
-    static T Part<T>(string name, GameObject parent, params Type[] comps) where T : Component
-    {
-        return UI(name, parent, comps).AddComponent<T>();
-    }
-
     static void Wire(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);

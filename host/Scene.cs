@@ -17,14 +17,14 @@ public static partial class Scene
         return go;
     }
 
-    static T C<T>(string name, GameObject parent) where T : Component
+    static T Part<T>(string name, GameObject parent, params Type[] comps) where T : Component
     {
-        return UI(name, parent, typeof(T)).GetComponent<T>();
+        return UI(name, parent, comps).AddComponent<T>();
     }
 
     public static Text Label(string name, GameObject parent, string text = "")
     {
-        Text t = C<Text>(name, parent);
+        Text t = Part<Text>(name, parent);
         t.text = text;
         return t;
     }
@@ -42,11 +42,6 @@ public static partial class Scene
         Resources.Register(path, root);
     }
 
-    static T P<T>(params Type[] comps) where T : Component
-    {
-        return UI(typeof(T).Name, Holder, comps).AddComponent<T>();
-    }
-
     public static GameObject Build()
     {
         Scheduler.Instance = new Scheduler();
@@ -56,9 +51,9 @@ public static partial class Scene
         Holder = new GameObject("Holder");
         Holder.SetActive(false);
 
-        HomePanel h = P<HomePanel>();
+        HomePanel h = Part<HomePanel>("HomePanel", Holder);
         GameObject g = h.gameObject;
-        h.animator_home = C<Animator>("animator_home", g);
+        h.animator_home = Part<Animator>("animator_home", g);
         Btn("btn_play", g, h, "OnClickedPlay");
         OpenStore o = UI("btn_store", g, typeof(Image), typeof(Button), typeof(OpenStore)).GetComponent<OpenStore>();
         o.GetComponent<Button>().onClick.AddPersistentListener(o, "OnClickedOpenStore");
@@ -68,7 +63,7 @@ public static partial class Scene
         h.obj_rate.GetComponent<Button>().onClick.AddListener(() => InlandSdkTools.instance.GotoMarket());
         h.obj_share = UI("obj_share", g);
 
-        StorePanel s = P<StorePanel>();
+        StorePanel s = Part<StorePanel>("StorePanel", Holder);
         g = s.gameObject;
         s.rect_bg = UI("rect_bg", g, typeof(Image)).GetComponent<RectTransform>();
         s.rect_content = UI("rect_content", g).GetComponent<RectTransform>();
@@ -76,13 +71,13 @@ public static partial class Scene
         s.allitem = new StoreItem[4];
         for (int i = 0; i < 4; i++)
         {
-            StoreItem it = s.allitem[i] = C<StoreItem>("item_" + i, g);
+            StoreItem it = s.allitem[i] = Part<StoreItem>("item_" + i, g);
             it.text_productName = Label("text_productName", it.gameObject);
             it.text_productDesc = Label("text_productDesc", it.gameObject);
             it.text_price = Label("text_price", it.gameObject);
             Btn("btn_buy", it.gameObject, it, "OnClickedBuy");
         }
-        s.slider_monetary = C<Slider>("slider_monetary", g);
+        s.slider_monetary = Part<Slider>("slider_monetary", g);
         s.obj_noad = UI("obj_noad", g);
         s.obj_playad = UI("obj_playad", g);
         s.btn_playad = Btn("btn_playad", s.obj_playad, s, "OnClickedPlayAD");
@@ -92,7 +87,7 @@ public static partial class Scene
         Btn("btn_exit", g, s, "OnClickedExitSDK");
         Btn("btn_close", g, s, "ClosePanel");
 
-        SettingPanel t = P<SettingPanel>();
+        SettingPanel t = Part<SettingPanel>("SettingPanel", Holder);
         g = t.gameObject;
         t.obj_setting = UI("obj_setting", g);
         t.obj_about = UI("obj_about", g);
@@ -101,7 +96,7 @@ public static partial class Scene
         Btn("btn_about", t.obj_about, t.obj_aboutcontent, "SetActive", true);
         Btn("btn_close", g, t, "ClosePanel");
 
-        UITips u = P<UITips>();
+        UITips u = Part<UITips>("UITips", Holder);
         g = u.gameObject;
         UI("bg", g, typeof(Canvas));
         u.text_title = Label("text_title", g);
@@ -112,12 +107,12 @@ public static partial class Scene
         u.btn_cancle2 = Btn("btn_cancle2", g, u, "OnClickedCancel");
         u.btn_sure2 = Btn("btn_sure2", g, u, "OnClickedSure");
 
-        Alert a = P<Alert>();
+        Alert a = Part<Alert>("Alert", Holder);
         a.text_content = Label("text_content", a.gameObject);
 
-        P<UILoadingPanel>(typeof(Canvas));
+        Part<UILoadingPanel>("UILoadingPanel", Holder, typeof(Canvas));
 
-        AwardPanel w = P<AwardPanel>();
+        AwardPanel w = Part<AwardPanel>("AwardPanel", Holder);
         w.text_title = Label("text_title", w.gameObject);
         w.text_content = Label("text_content", w.gameObject);
         Btn("btn_get", w.gameObject, w, "OnClickedGet");

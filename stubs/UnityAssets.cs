@@ -6,22 +6,19 @@ namespace UnityEngine
 {
     public class Texture2D : Object
     {
-        public int width, height;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
     {
         public Rect rect;
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect };
     }
 
     public class Material : Object
     {
         Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
         internal Material Copy() => new Material { name = name, floats = new Dictionary<string, float>(floats) };
     }
 
@@ -49,7 +46,6 @@ namespace UnityEngine
         public bool loop;
         public void Play() => Debug.Log($"[sound] play {clip?.name} volume {volume:0.##} pitch {pitch:0.##}{(loop ? " loop" : "")}");
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Debug.Log($"[sound] {clip?.name} volume {volume * volumeScale:0.##} pitch {pitch:0.##}");
-        public void Stop() { }
     }
 
     public class Animator : Behaviour

@@ -232,7 +232,6 @@ namespace UnityEngine
                     Engine.Call(b, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class Coroutine
@@ -285,12 +284,9 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine c) => Engine.coroutines.Remove(c);
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.now + time));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
     }
 
     static class Cloner

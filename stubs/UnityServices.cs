@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => data.ContainsKey(key);
-        public static void DeleteKey(string key) { data.Remove(key); Save(); }
         public static void DeleteAll() { data.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
@@ -116,7 +115,7 @@ namespace UnityEngine
         public const int NeverSleep = -1;
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -138,7 +137,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("[warning] " + message);
         public static void LogError(object message) => Console.WriteLine("[error] " + message);
     }
 
