@@ -1,3 +1,4 @@
+// Stands in for the game's scene prefabs of play (UI/GamePanel, UI/ChoosePanel, Prefab/ColorData, Prefab/eff_ball_boom_N), built in code with blank art.
 using System;
 using System.Reflection;
 using UnityEngine;

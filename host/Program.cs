@@ -1,3 +1,4 @@
+// The start: stands in for the Unity player, running frames of simulated time and reading typed commands (see README).
 using System;
 using System.Globalization;
 using UnityEngine;

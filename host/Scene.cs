@@ -1,3 +1,5 @@
+// Stands in for the Unity player with the game's scene: builds the scene and the prefabs the scripts load, in code, with blank art;
+// Show, Click and Tap are the stand-in's screen and input.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
