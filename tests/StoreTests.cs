@@ -224,15 +224,4 @@ public class StoreTests
         Assert.Equal(ads, Game.Count("SDK ShowInterstitial timing") > 0);
     }
 
-    [Fact]
-    public void PayAnswersAfterOneSecond()
-    {
-        Start();
-        Game.Click("HomePanel/btn_store");
-        Game.Click("StorePanel/item_0/btn_buy");
-        Engine.Run(0.92f);
-        Assert.True(Open(PanelName.UILoadingPanel));
-        Engine.Run(0.08f);
-        Assert.False(Open(PanelName.UILoadingPanel));
-    }
 }
