@@ -223,5 +223,4 @@ public class StoreTests
         Assert.Equal(ads, Game.Count("SDK ShowBannerAd") > 0);
         Assert.Equal(ads, Game.Count("SDK ShowInterstitial timing") > 0);
     }
-
 }
