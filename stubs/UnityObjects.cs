@@ -305,7 +305,7 @@ namespace UnityEngine
             var root = Shell(go, map);
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component c)
-                    CopyFields(c, pair.Value, map, c.GetType().Assembly == typeof(Cloner).Assembly || !(c is MonoBehaviour));
+                    CopyFields(c, pair.Value, map);
             root.name = go.name + "(Clone)";
             var t = root.transform;
             t.localPosition = go.transform.localPosition;
@@ -348,7 +348,7 @@ namespace UnityEngine
                     yield return f;
         }
 
-        static void CopyFields(object from, object to, Dictionary<object, object> map, bool engine)
+        static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             foreach (var f in Fields(from.GetType()))
             {
@@ -386,7 +386,7 @@ namespace UnityEngine
             if (type.IsValueType || (type.Attributes & TypeAttributes.Serializable) == 0)
                 return v;
             var copy = Activator.CreateInstance(type, true);
-            CopyFields(v, copy, map, engine);
+            CopyFields(v, copy, map);
             return copy;
         }
     }
