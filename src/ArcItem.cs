@@ -247,7 +247,7 @@ public class ArcItem : MonoBehaviour {
             numberOfSegments = 3;
         }
 
-        int numberOfPoints = numberOfSegments;
+        int numberOfPoints = numberOfSegments + 1;
 
         Vector2[] points = new Vector2[numberOfPoints];
 
@@ -282,9 +282,9 @@ public class ArcItem : MonoBehaviour {
         // The points run from the full arc angle down toward 0, and the last point is forced to
         // angle 0. With 90 degrees this gives 6 segments of 15 degrees.
         float anglestep = (deltaAngle) / numberOfSegments;//计算弧度步进
-        for (int i = 0; i < numberOfSegments; i++) {
+        for (int i = 0; i < numberOfPoints; i++) {
 
-            if (i == numberOfSegments - 1) {
+            if (i == numberOfPoints - 1) {
                 if (!canhit) {
                     angle = 0;//最后一个点用于首尾衔接
                 } else {

@@ -331,7 +331,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
     /// </summary>
     public bool ShowNextCircle()
     {
-        int circleidx = curlevelData.num;
+        int circleidx = GetCircleNum();
         //查看是否还有下一个环
         if (curExpandNum == circleidx)
         {
@@ -483,7 +483,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
             {
                 if (curlevelData.num > 1)
                 {
-                    int num = curlevelData.num - curExpandNum;
+                    int num = GetCircleNum() - curExpandNum;
                     if (num > 0)
                     {
                         text_circlenum.text = num.ToString();
@@ -596,9 +596,19 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         return gametype;
     }
 
+    // Index 5 is the player ring in round mode, so level rings are capped at 4, as CreateRoundCircle does.
+    int GetCircleNum()
+    {
+        if (gametype == GameType.ROUND && curlevelData.num > 4)
+        {
+            return 4;
+        }
+        return curlevelData.num;
+    }
+
     public bool IsExpandOver()
     {
-        if (curlevelData.num == curExpandNum)
+        if (GetCircleNum() == curExpandNum)
         {
             return true;
         }

@@ -234,7 +234,7 @@ public class CircleItem : MonoBehaviour
     private void CircleColor(float start, float end)
     {
         color_a_cur = start;
-        DOTween.To(() => color_a_cur, r => color_a_cur = r, end, 1).SetEase(Ease.Linear).OnComplete(() => CircleColor(end, start));
+        DOTween.To(() => color_a_cur, r => color_a_cur = r, end, 1).SetEase(Ease.Linear).SetLink(gameObject).OnComplete(() => CircleColor(end, start));
     }
 
     public float GetColorA()

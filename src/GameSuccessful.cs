@@ -22,6 +22,7 @@ public class GameSuccessful : MonoBehaviour
     public void Close(float time = 0.2f)
     {
         RectTransform rec = transform as RectTransform;
+        rec.DOKill();
         rec.DOScale(size_close, time);
     }
 

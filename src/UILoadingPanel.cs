@@ -17,8 +17,8 @@ public class UILoadingPanel : BasePanel
     {
         base.OnOpenPanel(obj);
         float timeControl = closetime;
-        if (obj != null && obj.Length > 0)
-            float.TryParse(obj[0].ToString(), out timeControl);
+        if (obj != null && obj.Length > 0 && !float.TryParse(obj[0].ToString(), out timeControl))
+            timeControl = closetime;
         Invoke("ClosePanel", timeControl);
     }
     public override void OnClosePanel(params object[] obj)

@@ -66,6 +66,8 @@ public class UITips : BasePanel
     /// </summary>
     public void OnClickedOk()
     {
+        if (func != null)
+            func(TipsBtnType.OK);
         ClosePanel();
     }
     private void ShowBtnType(TipsType ttype)

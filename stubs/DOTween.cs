@@ -29,6 +29,7 @@ namespace DG.Tweening
         public Tweener SetDelay(float d) { delay = d; return this; }
         public Tweener SetLoops(int count, LoopType type = LoopType.Restart) { loops = count; loopType = type; return this; }
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
+        public Tweener SetLink(GameObject gameObject) { target = gameObject; return this; }
 
         internal bool Tick(float dt)
         {

@@ -261,6 +261,28 @@ public class PlayTests
     }
 
     [Fact]
+    public void RoundExpandPastFourRingsPlaysRingsFourToOneAndLeavesThePlayerRing()
+    {
+        Play(GameType.ROUND, 1);
+        var data = new CircleData { id = "1", num = 5, expand = true, circles = new ArcData[6] };
+        for (int i = 1; i < 5; i++)
+            data.circles[i] = new ArcData { hitnum = new[] { 1 }, speed = 30 };
+        data.circles[5] = new ArcData { speed = 60 };
+        CircleControl.Instance.IniLevel(GameType.ROUND, data);
+        Engine.Run(0.6f);
+        Assert.Equal("3", Text("GamePanel/circle/centeritem/text_circlenum"));
+        for (int i = 4; i > 0; i--)
+        {
+            Assert.Single(Arcs(i));
+            Assert.DoesNotContain("success", Scene.Show());
+            Shoot(i, 0);
+            Shoot(i, 0);
+        }
+        Assert.Contains("success/text_success", Scene.Show());
+        Assert.Empty(Arcs(5));
+    }
+
+    [Fact]
     public void SpeedUpTurnsEveryRingHalfAgainWhileHeldUntilReleasedOrPlayStops()
     {
         Play(GameType.CLASSIC, 3);

@@ -130,7 +130,7 @@ public class StoreTests
     }
 
     [Theory]
-    [InlineData(UITips.TipsType.Ok, "btn_ok", null, "[btn_ok]")]
+    [InlineData(UITips.TipsType.Ok, "btn_ok", UITips.TipsBtnType.OK, "[btn_ok]")]
     [InlineData(UITips.TipsType.SureCancel, "btn_sure", UITips.TipsBtnType.Sure, "[btn_sure]\n  [btn_cancle]")]
     [InlineData(UITips.TipsType.SureCancel, "btn_cancle", UITips.TipsBtnType.Cancel, "[btn_sure]\n  [btn_cancle]")]
     [InlineData(UITips.TipsType.CancelSure, "btn_sure2", UITips.TipsBtnType.Sure, "[btn_cancle2]\n  [btn_sure2]")]
@@ -163,6 +163,7 @@ public class StoreTests
     [Theory]
     [InlineData(null, 30f)]
     [InlineData("5", 5f)]
+    [InlineData("loading", 30f)]
     public void LoadingOverlayClosesItselfAfterItsSecondsNotAnOldTimeout(string arg, float seconds)
     {
         Start();
