@@ -1,9 +1,11 @@
+using DarkTonic.MasterAudio;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using PathExtension;
 
 /// <summary>
 /// Keeps one instance in Instance; any later copy destroys its own GameObject in Awake, so only the
@@ -238,7 +240,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         {
             allcircle[circleidx].CreateNewLevel(curExpandNum, CircleConfig.GetCircleByIdx(curlevelData, circleidx));
             allcircle[circleidx].DoOpen();
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         }
         else
         {
@@ -248,7 +250,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
             {
                 allcircle[i].CreateNewLevel(i, CircleConfig.GetCircleByIdx(curlevelData, i));
                 allcircle[i].DoOpen();
-                SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+                SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
                 yield return new WaitForSeconds(nextcircleTime);
             }
         }
@@ -263,7 +265,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         {
             allcircle[circleidx].CreateNewLevel(curExpandNum, CircleConfig.GetCircleByIdx(curlevelData, circleidx));
             allcircle[circleidx].DoOpen();
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         }
         else
         {
@@ -271,7 +273,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
             {
                 allcircle[i].CreateNewLevel(i, CircleConfig.GetCircleByIdx(curlevelData, i));
                 allcircle[i].DoOpen();
-                SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+                SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
                 yield return new WaitForSeconds(nextcircleTime);
             }
 
@@ -286,10 +288,10 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         // outermost ring.
         allcircle[0].UpdateCenter_Termination(circleidx, 0);
         allcircle[0].DoOpen();
-        SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+        SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         allcircle[circleidx].CreateNewLevel(circleidx, CircleConfig.GetCircleByIdx(curlevelData, circleidx));
         allcircle[circleidx].DoOpen();
-        SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+        SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         SetGamePlay(true);
     }
 
@@ -310,7 +312,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         {
             allcircle[circleidx].CreateNewLevel(curExpandNum, CircleConfig.GetCircleByIdx(curlevelData, circleidx));
             allcircle[circleidx].DoOpen();
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         }
         else
         {
@@ -318,7 +320,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
             {
                 allcircle[i].CreateNewLevel(i, CircleConfig.GetCircleByIdx(curlevelData, i));
                 allcircle[i].DoOpen();
-                SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+                SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
                 yield return new WaitForSeconds(nextcircleTime);
             }
         }
@@ -390,9 +392,9 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
             int curidx = circleidx - curExpandNum + 1;
             allcircle[curidx].CreateNewLevel(curidx, CircleConfig.GetCircleByIdx(curlevelData, curidx));
             allcircle[curidx].DoOpen();
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
             yield return new WaitForSeconds(0.2f);
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
             float time = 0.5f;
             allcircle[0].UpdateCenter_Termination(curidx, time);
             allcircle[lastidx].DoClose();
@@ -410,7 +412,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         //播放环缩小声音
         for (int i = 0; i < curExpandNum; i++)
         {
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         }
         for (int i = 0; i < curExpandNum; i++)
         {
@@ -422,7 +424,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         int newidx = circleidx - curExpandNum + 1;
         allcircle[newidx].CreateNewLevel(1, CircleConfig.GetCircleByIdx(curlevelData, newidx));
         allcircle[newidx].DoOpen();
-        SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+        SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         isChangeCircle = false;
     }
     IEnumerator NextCircle_Round(int circleidx)
@@ -432,7 +434,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         //播放环缩小声音
         for (int i = 0; i < curExpandNum; i++)
         {
-            SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+            SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         }
         for (int i = 0; i < curExpandNum; i++)
         {
@@ -442,8 +444,8 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         UpdateCircleNum();
         int newidx = circleidx - curExpandNum + 1;
         allcircle[newidx].CreateNewLevel(1, CircleConfig.GetCircleByIdx(curlevelData, newidx));
-        allcircle[circleidx - curExpandNum + 1].DoOpen();
-        SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_change), 3);
+        allcircle[newidx].DoOpen();
+        SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_change.toSoundPath(), MASound.Sfx);
         isChangeCircle = false;
     }
 
@@ -552,8 +554,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
     /// <param name="hitnum"></param>
     public ColorValue GetSpriteByCircleIdx(int hitnum)
     {
-        var val = SingletonMono<ColorData>.instance.GetSprite(int.Parse(curlevelData.id), hitnum);
-        return val;
+        return SingletonMono<ColorData>.instance.GetSprite(int.Parse(curlevelData.id), hitnum);
     }
 
     /// <summary>
@@ -633,7 +634,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
     {
         if (!isGamePlay) { return; }
         if (isChangeBall || isChangeCircle) { return; }
-        SingletonMono<SoundManager>.instance.PlayEffectOneShot(PathExtension.PathE.toSoundPath(sound_ball), 3);
+        SingletonMono<SoundManager>.instance.PlayEffectOneShot(sound_ball.toSoundPath(), MASound.Sfx);
         //发射球
         if (gametype != GameType.ROUND)
         {
