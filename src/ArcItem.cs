@@ -134,12 +134,12 @@ public class ArcItem : MonoBehaviour {
         // degrees at radius 200: 0.25 - 4/(π·200) ≈ 0.2436.
         float angle = curdata.angleDegree / 360f - interval_Arc / (Mathf.PI * curdata.Radius);
         ColorValue cval = CircleControl.Instance.GetSpriteByCircleIdx(curhittime);
-        Vector3 boundrert = UpdateBoundry(cval.spr_Circle[circleidx].rect.width);
-        arc_Circle.SetValue(cval.spr_Circle[circleidx], angle, cval.spr_CircleBoundary[circleidx], boundrert, canhit);
+        Vector3 boundaryEuler = UpdateBoundry(cval.spr_Circle[circleidx].rect.width);
+        arc_Circle.SetValue(cval.spr_Circle[circleidx], angle, cval.spr_CircleBoundary[circleidx], boundaryEuler, canhit);
         if (canhit) {
             if (cval.spr_Light[circleidx] != null) {
-                boundrert = UpdateBoundry(cval.spr_Light[circleidx].rect.width);
-                arc_Light.SetValue(cval.spr_Light[circleidx], angle, cval.spr_LightBoundary[circleidx], boundrert, canhit);
+                boundaryEuler = UpdateBoundry(cval.spr_Light[circleidx].rect.width);
+                arc_Light.SetValue(cval.spr_Light[circleidx], angle, cval.spr_LightBoundary[circleidx], boundaryEuler, canhit);
             }
         }
         UpdateCollider();
@@ -151,14 +151,14 @@ public class ArcItem : MonoBehaviour {
         UpdateMesh();
         arc_Light.gameObject.SetActive(canhit);
         float angle = 1;
-        Vector3 boundrert = Vector3.zero;
+        Vector3 boundaryEuler = Vector3.zero;
         int cidx = 0;
         ColorValue cval = CircleControl.Instance.GetSpriteByCircleIdx(curhittime);
-        arc_Circle.SetValue(cval.spr_Circle[cidx], angle, cval.spr_CircleBoundary[cidx], boundrert, canhit);
+        arc_Circle.SetValue(cval.spr_Circle[cidx], angle, cval.spr_CircleBoundary[cidx], boundaryEuler, canhit);
         if (canhit) {
             if (cval.spr_Light[cidx] != null) {
-                boundrert = UpdateBoundry(cval.spr_Light[cidx].rect.width);
-                arc_Light.SetValue(cval.spr_Light[cidx], angle, cval.spr_LightBoundary[cidx], boundrert, canhit);
+                boundaryEuler = UpdateBoundry(cval.spr_Light[cidx].rect.width);
+                arc_Light.SetValue(cval.spr_Light[cidx], angle, cval.spr_LightBoundary[cidx], boundaryEuler, canhit);
             }
         }
         // The inner ring (index 0) uses a fixed size of 160; the other rings take their size from
@@ -182,12 +182,12 @@ public class ArcItem : MonoBehaviour {
         arc_Light.gameObject.SetActive(canhit);
         float angle = curdata.angleDegree / 360f - interval_Arc / (Mathf.PI * curdata.Radius);
         ColorValue cval = CircleControl.Instance.GetSpriteByCircleIdx(curhittime);
-        Vector3 boundrert = UpdateBoundry(cval.spr_Circle[cidx].rect.width);
-        arc_Circle.SetValue(cval.spr_Circle[cidx], angle, cval.spr_CircleBoundary[cidx], boundrert, canhit);
+        Vector3 boundaryEuler = UpdateBoundry(cval.spr_Circle[cidx].rect.width);
+        arc_Circle.SetValue(cval.spr_Circle[cidx], angle, cval.spr_CircleBoundary[cidx], boundaryEuler, canhit);
         if (canhit) {
             if (cval.spr_Light[cidx] != null) {
-                boundrert = UpdateBoundry(cval.spr_Light[cidx].rect.width);
-                arc_Light.SetValue(cval.spr_Light[cidx], angle, cval.spr_LightBoundary[cidx], boundrert, canhit);
+                boundaryEuler = UpdateBoundry(cval.spr_Light[cidx].rect.width);
+                arc_Light.SetValue(cval.spr_Light[cidx], angle, cval.spr_LightBoundary[cidx], boundaryEuler, canhit);
             }
         }
 
@@ -281,15 +281,11 @@ public class ArcItem : MonoBehaviour {
         float angle = deltaAngle;
         // The points run from the full arc angle down toward 0, and the last point is forced to
         // angle 0. With 90 degrees this gives 6 segments of 15 degrees.
-        float anglestep = (deltaAngle) / numberOfSegments;//计算弧度步进
+        float anglestep = deltaAngle / numberOfSegments;//计算弧度步进
         for (int i = 0; i < numberOfPoints; i++) {
 
             if (i == numberOfPoints - 1) {
-                if (!canhit) {
-                    angle = 0;//最后一个点用于首尾衔接
-                } else {
-                    angle = 0;
-                }
+                angle = 0;//最后一个点用于首尾衔接
             }
 
             float cosA = Mathf.Cos(angle);
@@ -410,7 +406,7 @@ public class ArcItem : MonoBehaviour {
     //碎裂+光效
     bool lockColor;
     /// <summary>
-    /// lockColor is set here, but the shown code never reads it.
+    /// lockColor is set here but never read.
     /// </summary>
     IEnumerator PlayOutLighting() {
 

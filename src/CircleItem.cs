@@ -106,7 +106,7 @@ public class CircleItem : MonoBehaviour
         {
             // Destroyed at once and taken out of the list after the loop, so the list is not
             // changed while it is still being indexed.
-            UnityEngine.Object.DestroyImmediate(allarc[i].gameObject);
+            DestroyImmediate(allarc[i].gameObject);
             deletegroup.Add(allarc[i]);
         }
         for (int i = 0; i < deletegroup.Count; i++)

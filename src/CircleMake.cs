@@ -19,11 +19,11 @@ public class CircleMake
         int segments = (int)(angleDegree / 180f * Mathf.PI * radius / 10f);
         int vertices_count = segments * 2 + 2;//顶点数目
         Vector3[] vertices = new Vector3[vertices_count];
-        float curcentAngle = 0.0174532924F * angleDegree;
+        float centAngle = Mathf.Deg2Rad * angleDegree;
 
         // Vertices go clockwise from angleDegree down to 0, as outer/inner pairs.
-        float cur_centAngle = curcentAngle;//弧度
-        float everyAngle = curcentAngle / segments;
+        float cur_centAngle = centAngle;//弧度
+        float everyAngle = centAngle / segments;
         for (int i = 0; i < vertices_count; i += 2)
         {
             float cosA = Mathf.Cos(cur_centAngle);
