@@ -294,8 +294,7 @@ public class GameADManager : SingletonMono<GameADManager>
     {
         if (!IncludeAD)
             return;
-        bool isadfree = NoAds();
-        if (isadfree)
+        if (NoAds())
             return;
         InlandSdkTools.instance.ShowInterstitial(eventtype);
     }
@@ -306,8 +305,7 @@ public class GameADManager : SingletonMono<GameADManager>
     {
         if (!IncludeAD)
             return;
-        bool isadfree = NoAds();
-        if (isadfree)
+        if (NoAds())
             return;
         Debug.LogError("ShowInterstitialVideoAd");
         InlandSdkTools.instance.ShowInterstitialVideoAd(eventtype);
@@ -315,8 +313,7 @@ public class GameADManager : SingletonMono<GameADManager>
 
     public void UpdateBannerState()
     {
-        bool isadfree = NoAds();
-        if (isadfree)
+        if (NoAds())
         {
             HideBannerAd();
         }

@@ -19,17 +19,15 @@ public class MainMono : MonoBehaviour
         PurchaserManager.instance.Initialize();
 
         UIPanelManager.instance.OpenPanel(FirstPanel);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
-        int num = 0;
-        // Walks all 4 game types and 2 level config types; each result overwrites num, so only the
-        // calls themselves matter.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        // Walks all 4 game types and 2 level config types; the results are not used.
         for (int i = 0; i < 4; i++)
         {
             GameType temptype = (GameType)i;
             for (int j = 0; j < 2; j++)
             {
                 LevelConfigType levelconfigtemp = (LevelConfigType)j;
-                num = ConfigControl.instance.GetPassNum(temptype, levelconfigtemp);
+                ConfigControl.instance.GetPassNum(temptype, levelconfigtemp);
             }
         }
         //登录奖励，次日登录间隔为1，3日以上为大于等于3
