@@ -36,7 +36,7 @@ public class GameFail : MonoBehaviour
     {
         // Unsubscribing here pairs with OnEnable so a disabled panel never reacts to restart or
         // ball events.
-        PlayerData.eventUpdateBall -= GameADManager_eventUpdateBall;
+        PlayerData.eventUpdateBall -= PlayerData_eventUpdateBall;
         GameADManager.eventRestart -= GameADManager_eventRestart;
     }
     private void OnEnable()
@@ -44,7 +44,7 @@ public class GameFail : MonoBehaviour
         // Each enable starts a fresh attempt; a stale continue flag would hide the spend-ball
         // button.
         runcontinue = false;
-        PlayerData.eventUpdateBall += GameADManager_eventUpdateBall;
+        PlayerData.eventUpdateBall += PlayerData_eventUpdateBall;
         GameADManager.eventRestart += GameADManager_eventRestart;
         UpdateBall();
     }
@@ -55,7 +55,7 @@ public class GameFail : MonoBehaviour
         GamePanel.instance.OnClickedFailContinue();
     }
 
-    private void GameADManager_eventUpdateBall()
+    private void PlayerData_eventUpdateBall()
     {
     }
 

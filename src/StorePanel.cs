@@ -109,8 +109,8 @@ public class StorePanel : BasePanel
 
     public void UpdateMonetary()
     {
-        // Slider reads total spend over 6, so 3 spent gives 0.5 and 6 or more fills it.
-        slider_monetary.value = PurchaserManager.instance.GetAllMonetary()*1.0f/6;
+        // Slider reads total spend over NOAD_MONETARY, so 3 spent gives 0.5 and 6 or more fills it.
+        slider_monetary.value = PurchaserManager.instance.GetAllMonetary()*1.0f/PurchaserManager.NOAD_MONETARY;
     }
 
     public void OnClickedExitSDK()
