@@ -302,12 +302,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         allcircle[5].SetRoundPlayerSpeed(CircleConfig.GetCircleByIdx(curlevelData, 5).speed);
         allcircle[5].transform.localScale = Vector3.one;
         yield return new WaitForSeconds(startwait);
-        int circleidx = curlevelData.num;
-        // Index 5 is the player ring in round mode, so level rings are capped at 4.
-        if (circleidx > 4)
-        {
-            circleidx = 4;
-        }
+        int circleidx = GetCircleNum();
         if (IsExpand())
         {
             allcircle[circleidx].CreateNewLevel(curExpandNum, CircleConfig.GetCircleByIdx(curlevelData, circleidx));
@@ -597,7 +592,7 @@ public class CircleControl : MonoBehaviour, IPointerDownHandler
         return gametype;
     }
 
-    // Index 5 is the player ring in round mode, so level rings are capped at 4, as CreateRoundCircle does.
+    // Index 5 is the player ring in round mode, so level rings are capped at 4.
     int GetCircleNum()
     {
         if (gametype == GameType.ROUND && curlevelData.num > 4)
